@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.InteropServices.ComTypes;
+using System.Runtime.CompilerServices;
+
+namespace vc.cppcli.attributes.c
+{
+    /// <summary>
+    /// AllowMultiple lets the assembly carry one instance per namespace name. The constructor
+    /// stores nothing beyond the attribute metadata.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    internal class CppInlineNamespaceAttribute : Attribute
+    {
+        public CppInlineNamespaceAttribute(string _0)
+        {
+        }
+    }
+}
