@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 namespace GmshCommon
 {
     public partial class QMorph

@@ -1,6 +1,4 @@
 using System;
-using System.Runtime.InteropServices.ComTypes;
-using System.Runtime.CompilerServices;
 
 namespace vc.cppcli.attributes.c
 {
