@@ -9,7 +9,7 @@ namespace vc.cppcli.attributes.e
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     internal class CppInlineNamespaceAttribute : Attribute
     {
-        public CppInlineNamespaceAttribute(string _0)
+        public CppInlineNamespaceAttribute(string name)
         {
         }
     }
